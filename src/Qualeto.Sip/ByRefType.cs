@@ -1,0 +1,36 @@
+/// <summary>
+/// Wrapped type marked as pointer.
+/// </summary>
+internal sealed class ByRefType : TypeWrapper
+{
+    /// <summary>
+    /// Creates instance of the class
+    /// </summary>
+    public ByRefType(TypeRef type) : base(type)
+    {
+    }
+
+    public override int GenericArgCount
+    {
+        get
+        {
+            return 3;
+        }
+    }
+
+    public override bool IsPointer
+    {
+        get
+        {
+            return true;
+        }
+    }
+
+    public override string Name
+    {
+        get
+        {
+            return string.Concat(base.Name, Strings.GetString("", 58500));
+        }
+    }
+}
