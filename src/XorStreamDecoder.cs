@@ -20,7 +20,7 @@ internal sealed class XorStreamDecoder
 		MemoryStream output = new MemoryStream();
 		if (packed)
 		{
-			Support.sl(reader.BaseStream, output);
+			Inflater.Decompress(reader.BaseStream, output);
 		}
 		else
 		{

@@ -172,7 +172,7 @@ internal sealed class Inflater
                     {
                         var length = ReadLength(reader, symbol);
                         distance = ReadDistance(reader, codes.DistanceTree);
-                        if (distance < 1 || distance > window.windowSize)
+                        if (distance < 1 || distance > window.bytesWritten)
                         {
                             throw new InvalidDataException();
                         }
