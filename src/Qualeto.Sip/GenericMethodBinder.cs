@@ -49,7 +49,7 @@ internal sealed class GenericMethodBinder : Binder
         for (var i = 0; i < match.Length; i++)
         {
             var field = match[i];
-            if (field.GetType().Equals(value.GetType()))
+            if (field.FieldType.Equals(value.GetType()))
             {
                 return field;
             }
@@ -158,7 +158,7 @@ internal sealed class GenericMethodBinder : Binder
         for (var i = 0; i < match.Length; i++)
         {
             var property = match[i];
-            if (property.GetType().Equals(returnType) && ParametersMatch(property.GetIndexParameters(), indexes))
+            if (property.PropertyType.Equals(returnType) && ParametersMatch(property.GetIndexParameters(), indexes))
             {
                 return property;
             }
