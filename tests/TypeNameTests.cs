@@ -16,8 +16,8 @@ public class TypeNameTests
         var int32 = new NamedType("System.Int32");
         AssertName("System.Int32[]", typeof(int[]), new ArrayType(int32, 1));
         AssertName("System.Int32[,]", typeof(int[,]), new ArrayType(int32, 2));
-        AssertName("System.Int32*", typeof(int).MakePointerType(), new ByRefType(int32));
-        AssertName("System.Int32&", typeof(int).MakeByRefType(), new PointerType(int32));
+        AssertName("System.Int32*", typeof(int).MakePointerType(), new PointerType(int32));
+        AssertName("System.Int32&", typeof(int).MakeByRefType(), new ByRefType(int32));
         var dictionary = new GenericInstanceType(new NamedType("System.Collections.Generic.Dictionary`2"))
         {
             GenericArguments = new TypeRef[] { new NamedType("System.String"), int32 }

@@ -1,24 +1,17 @@
 /// <summary>
-/// Wrapped type marked as pointer.
+/// Wrapped type marked as by reference.
 /// </summary>
 internal sealed class ByRefType : TypeWrapper
 {
-    /// <summary>
-    /// Creates instance of the class
-    /// </summary>
-    public ByRefType(TypeRef type) : base(type)
-    {
-    }
-
     public override int GenericArgCount
     {
         get
         {
-            return 3;
+            return 5;
         }
     }
 
-    public override bool IsPointer
+    public override bool IsByRef
     {
         get
         {
@@ -26,11 +19,18 @@ internal sealed class ByRefType : TypeWrapper
         }
     }
 
+    /// <summary>
+    /// Creates instance of the class
+    /// </summary>
+    public ByRefType(TypeRef type) : base(type)
+    {
+    }
+
     public override string Name
     {
         get
         {
-            return string.Concat(base.Name, Strings.GetString("", 58500));
+            return string.Concat(base.Name, Strings.GetString("", 58611));
         }
     }
 }

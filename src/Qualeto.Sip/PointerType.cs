@@ -1,24 +1,8 @@
 /// <summary>
-/// Wrapped type marked as by reference.
+/// Wrapped type marked as pointer.
 /// </summary>
 internal sealed class PointerType : TypeWrapper
 {
-    public override int GenericArgCount
-    {
-        get
-        {
-            return 5;
-        }
-    }
-
-    public override bool IsByRef
-    {
-        get
-        {
-            return true;
-        }
-    }
-
     /// <summary>
     /// Creates instance of the class
     /// </summary>
@@ -26,11 +10,27 @@ internal sealed class PointerType : TypeWrapper
     {
     }
 
+    public override int GenericArgCount
+    {
+        get
+        {
+            return 3;
+        }
+    }
+
+    public override bool IsPointer
+    {
+        get
+        {
+            return true;
+        }
+    }
+
     public override string Name
     {
         get
         {
-            return string.Concat(base.Name, Strings.GetString("", 58611));
+            return string.Concat(base.Name, Strings.GetString("", 58500));
         }
     }
 }
