@@ -45,7 +45,7 @@ internal static class HuffmanTables
         var entries = new HuffmanEntry[codeLengths.Length];
         for (var i = 0; i < codeLengths.Length; i++)
         {
-            entries[i].secondary = codeLengths[i];
+            entries[i].length = codeLengths[i];
         }
 
         AssignCodes(entries);
@@ -57,7 +57,7 @@ internal static class HuffmanTables
         var lengthCounts = new int[16];
         foreach (var entry in entries)
         {
-            lengthCounts[entry.secondary]++;
+            lengthCounts[entry.length]++;
         }
 
         lengthCounts[0] = 0;
@@ -71,9 +71,9 @@ internal static class HuffmanTables
 
         for (var i = 0; i < entries.Length; i++)
         {
-            if (entries[i].secondary > 0)
+            if (entries[i].length > 0)
             {
-                entries[i].primary = nextCodes[entries[i].secondary]++;
+                entries[i].code = nextCodes[entries[i].length]++;
             }
         }
     }
@@ -83,7 +83,7 @@ internal static class HuffmanTables
         var root = new HuffmanNode();
         for (var symbol = 0; symbol < entries.Length; symbol++)
         {
-            var length = entries[symbol].secondary;
+            var length = entries[symbol].length;
             if (length == 0)
             {
                 continue;
@@ -92,7 +92,7 @@ internal static class HuffmanTables
             var node = root;
             for (var bit = length - 1; bit >= 0; bit--)
             {
-                if (((entries[symbol].primary >> bit) & 1) > 0)
+                if (((entries[symbol].code >> bit) & 1) > 0)
                 {
                     node = node.One ?? (node.One = new HuffmanNode());
                 }

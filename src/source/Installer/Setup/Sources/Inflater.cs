@@ -268,7 +268,7 @@ internal sealed class Inflater
             literals = new HuffmanEntry[literalCount];
             for (var i = 0; i < literalCount; i++)
             {
-                literals[i].secondary = lengths[i];
+                literals[i].length = lengths[i];
             }
 
             HuffmanTables.AssignCodes(literals);
@@ -276,7 +276,7 @@ internal sealed class Inflater
             distances = new HuffmanEntry[distanceCount];
             for (var i = 0; i < distanceCount; i++)
             {
-                distances[i].secondary = lengths[i + literalCount];
+                distances[i].length = lengths[i + literalCount];
             }
 
             HuffmanTables.AssignCodes(distances);

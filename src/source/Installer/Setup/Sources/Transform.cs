@@ -1,7 +1,7 @@
 internal struct HuffmanEntry
 {
-    public int primary;
-    public int secondary;
+    public int code;
+    public int length;
 }
 
 internal interface IStreamStatus
