@@ -79,8 +79,8 @@ internal sealed class Inflater
             var buffer = new byte[1024];
             while (length > 0)
             {
-                Int32 count;
-                var chunk = Math.Min(1024, length);
+                int count;
+                var chunk = Math.Min(buffer.Length, length);
                 if ((count = Read(buffer, 0, chunk)) <= 0) break;
                 length -= count;
             }
@@ -91,7 +91,7 @@ internal sealed class Inflater
         public void Drain()
         {
             var buffer = new byte[1024];
-            while (Read(buffer, 0, 1024) > 0)
+            while (Read(buffer, 0, buffer.Length) > 0)
             {
             }
         }
