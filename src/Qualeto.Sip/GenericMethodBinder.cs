@@ -120,9 +120,8 @@ internal sealed class GenericMethodBinder : Binder
                 continue;
             }
 
-            if (method is MethodInfo)
+            if (method is MethodInfo methodInfo)
             {
-                var methodInfo = (MethodInfo)method;
                 if (_hasGenericArguments)
                 {
                     try
