@@ -97,7 +97,7 @@ namespace ZallaLor.CapturePack.Installer
         /// Gets a value indicating whether the installed Qualeto The Engine is at least the major version this installer requires.
         /// </summary>
         /// <value>null if nothing is installed; false if the installed major version is older.</value>
-        private static bool? IsQualetoTheEngine(string installerVersion)
+        private static bool? IsQualetoTheEngineUpToDate(string installerVersion)
         {
             var installedVersionNumber = ApplicationQueryCommand.GetPreviousVersionNumber();
             if (installedVersionNumber == null)
@@ -132,15 +132,15 @@ namespace ZallaLor.CapturePack.Installer
         {
             var shell = this.Container.Resolve<IInstallerShell>();
 
-            var versionNumberAlreadyInstalled = IsQualetoTheEngine(MsiSessionHandler.GetVersionNumber(_msiSession));
-            if (versionNumberAlreadyInstalled.HasValue && !versionNumberAlreadyInstalled.Value)
+            var isEngineUpToDate = IsQualetoTheEngineUpToDate(MsiSessionHandler.GetVersionNumber(_msiSession));
+            if (isEngineUpToDate.HasValue && !isEngineUpToDate.Value)
             {
                 MessageBox.Show("InstallingToOlderEngine", "OlderAxiomUpdateTitle", MessageBoxButton.OK);
                 return;
             }
 
-            var versionNumberInstalled = IsNewerVersionInstalled(MsiSessionHandler.GetVersionNumber(_msiSession));
-            if (versionNumberInstalled.HasValue && versionNumberInstalled.Value)
+            var isNewerVersionInstalled = IsNewerVersionInstalled(MsiSessionHandler.GetVersionNumber(_msiSession));
+            if (isNewerVersionInstalled.HasValue && isNewerVersionInstalled.Value)
             {
                 MessageBox.Show("InstallingToOlderCapture", "OlderCaptureUpdateTitle", MessageBoxButton.OK);
                 return;
@@ -180,15 +180,15 @@ namespace ZallaLor.CapturePack.Installer
         /// <returns>A collection of assemblies to search.</returns>
         protected override IEnumerable<Assembly> SelectAssemblies()
         {
-            var assemblies2 = AppDomain.CurrentDomain.GetAssemblies().ToList();
+            var assemblies = AppDomain.CurrentDomain.GetAssemblies().ToList();
 
-            assemblies2.SelectMany(x => x.GetReferencedAssemblies()).Distinct().Where(y => !assemblies2.Any(x => x.FullName == y.FullName)).ToList().ForEach(z => assemblies2.Add(AppDomain.CurrentDomain.Load(z)));
+            assemblies.SelectMany(x => x.GetReferencedAssemblies()).Distinct().Where(y => !assemblies.Any(x => x.FullName == y.FullName)).ToList().ForEach(z => assemblies.Add(AppDomain.CurrentDomain.Load(z)));
 
             // Get the loaded assemblies that match the Caliburn.Micro.View and InstallerUi names and add them to the list of operational assemblies
-            var caliburnViewNamespace = assemblies2.SingleOrDefault(a => a.FullName.Contains("Caliburn.Micro.View"));
-            var installerUiNamespace = assemblies2.SingleOrDefault(a => a.FullName.Contains("InstallerUi"));
+            var caliburnViewAssembly = assemblies.SingleOrDefault(a => a.FullName.Contains("Caliburn.Micro.View"));
+            var installerUiAssembly = assemblies.SingleOrDefault(a => a.FullName.Contains("InstallerUi"));
 
-            return base.SelectAssemblies().Concat(new[] { caliburnViewNamespace, installerUiNamespace });
+            return base.SelectAssemblies().Concat(new[] { caliburnViewAssembly, installerUiAssembly });
         }
 
         /// <summary>
